@@ -1,0 +1,30 @@
+namespace GardeVex.Mathematics.Filters
+{
+    public class NotchFilter : Filter
+    {
+        private readonly IIRFilter _iirFilter;
+
+        /// <summary>
+        /// FilterType is always reported as BandStop, even when filterType is BandPass.
+        /// </summary>
+        public NotchFilter(FilterTypeEnum filterType, double sampleRate, double frequency, double bandwidth = 1) : base(FilterTypeEnum.BandStop, ImpulseResponseEnum.Infinite, "NotchFilter")
+        {
+            double[] enumerator;
+            double[] denominator;
+            NotchCalculation.Calculate(out enumerator, out denominator, filterType, sampleRate, frequency, bandwidth);
+            // The coefficient arrays are normalised in place by IIRFilter and then held by it.
+            _iirFilter = new IIRFilter(ref enumerator, ref denominator);
+        }
+
+        public override void Reset()
+        {
+            _iirFilter.Reset();
+        }
+
+        public override double Process(double sample)
+        {
+            sample = _iirFilter.Process(sample);
+            return sample;
+        }
+    }
+}
