@@ -489,7 +489,7 @@ namespace BellaRio
                 }
             }
 
-            double[] res = nibpDevice.Resolutons;
+            double[] res = nibpDevice.Resolutions;
             NibpEdf wf = new NibpEdf();
 
             // 1000 must stay equal to NibpSamplesRate, or annotation times and sample indexes
