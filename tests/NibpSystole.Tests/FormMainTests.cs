@@ -90,6 +90,17 @@ namespace NibpSystole.Tests
             return Field<PlotView>("_oxyPlotPulse").Model.Annotations.OfType<LineAnnotation>().Single(a => a.Text.Contains(label));
         }
 
+        /// <summary>
+        /// Moves the marker and reports it, as its mouse handlers do during a drag.
+        /// </summary>
+        private LineAnnotation Drag(string label, double x)
+        {
+            LineAnnotation marker = Marker(label);
+            marker.X = x;
+            ((NibpOxyPlotModel)Field<PlotView>("_oxyPlotPulse").Model).AnnotationChanged(marker);
+            return marker;
+        }
+
         [Fact]
         public void StartShowsPlotsButtonsAndMenusInTheLanguage()
         {
@@ -136,11 +147,7 @@ namespace NibpSystole.Tests
             Start(MakeRecording("recording.edf"));
             double dbp = Field<double>("DBP");
 
-            // A drag moves the line and reports it, as the marker's mouse handlers do.
-            LineAnnotation sbp = Marker("SBP");
-            sbp.X = 30.5;
-            ((NibpOxyPlotModel)Field<PlotView>("_oxyPlotPulse").Model).AnnotationChanged(sbp);
-            Assert.Equal(" SBP  137 mmHg", sbp.Text);
+            Assert.Equal(" SBP  137 mmHg", Drag("SBP", 30.5).Text);
             Assert.Equal(30.5, Field<double>("SBP"));
 
             string copy = Path.Combine(_dir, "copy.edf");
@@ -160,9 +167,7 @@ namespace NibpSystole.Tests
         {
             Start(MakeRecording("recording.edf"));
             double sbp = Field<double>("SBP");
-            LineAnnotation marker = Marker("SBP");
-            marker.X = 30.5;
-            ((NibpOxyPlotModel)Field<PlotView>("_oxyPlotPulse").Model).AnnotationChanged(marker);
+            Drag("SBP", 30.5);
 
             Call("автоToolStripMenuItem_Click", null, EventArgs.Empty);
 
