@@ -315,7 +315,7 @@ namespace BellaRio
                         {
                             // Scales the pulse by 1.2 over the DC level. Example: 0.05 with a DC
                             // of 0.6 gives 0.1.
-                            v = v *(1.2 / adc[2, i]);
+                            if (adc[2, i] > 0) v = v *(1.2 / adc[2, i]);
                             
                         
                         } 
@@ -650,56 +650,63 @@ namespace BellaRio
             int datalen = 0;
             int samples = 0;
 
-            for (int i = 0; i < EdfFile._edfFile.Header.DatarecordsCount; i++)
+            try
             {
-                double[] buff = new double[channelsCount * channelSamples];
-                // The size argument is in bytes, 8 per double. The return value is read as samples
-                // per channel in this record.
-                samples = EdfFile._edfFile.ReadNextData(buff, (uint)(buff.Length * 8));
-                if (samples > 0)
+                for (int i = 0; i < EdfFile._edfFile.Header.DatarecordsCount; i++)
                 {
-                    for (int ch = 0; ch < 2; ch++)
+                    double[] buff = new double[channelsCount * channelSamples];
+                    // The size argument is in bytes, 8 per double. The return value is read as samples
+                    // per channel in this record.
+                    samples = EdfFile._edfFile.ReadNextData(buff, (uint)(buff.Length * 8));
+                    // Samples past the 60 s buffer are left out, as in AdcDelegateMethod.
+                    samples = Math.Min(samples, _nibpPressureAndPulse.GetLength(1) - datalen);
+                    if (samples > 0)
                     {
-                        for (int s = 0; s < samples; s++)
+                        for (int ch = 0; ch < 2; ch++)
                         {
-                            // Only the first two interleaved channels are loaded, as pressure and
-                            // pulse.
-                            _nibpPressureAndPulse[ch, datalen + s] = buff[s * channelsCount + ch];
+                            for (int s = 0; s < samples; s++)
+                            {
+                                // Only the first two interleaved channels are loaded, as pressure and
+                                // pulse.
+                                _nibpPressureAndPulse[ch, datalen + s] = buff[s * channelsCount + ch];
+                            }
                         }
+                        datalen += samples;
                     }
-                    datalen += samples;
+                    else break;
                 }
-                else break;
-            }
 
-            double sbp = 0; double dbp = 0;
-            for (int i = 0; i < EdfFile._edfFile.Header.AnnotationsCount; i++)
-            {
-                double time;
-                string an;
-                EdfFile._edfFile.ReadAnnotation(i, out time, out an);
-                if (an.IndexOf("SBP") == 0)
+                double sbp = 0; double dbp = 0;
+                for (int i = 0; i < EdfFile._edfFile.Header.AnnotationsCount; i++)
                 {
-                    sbp = time;
+                    double time;
+                    string an;
+                    EdfFile._edfFile.ReadAnnotation(i, out time, out an);
+                    if (an.IndexOf("SBP") == 0)
+                    {
+                        sbp = time;
+                    }
+                    if (an.IndexOf("DBP") == 0)
+                    {
+                        dbp = time;
+                    }
                 }
-                if (an.IndexOf("DBP") == 0)
+                // A marker pair at exactly 10 s and 20 s is discarded, so the file is treated as
+                // unanalysed.
+                if ((sbp == 10) && (dbp == 20))
                 {
-                    dbp = time;
+                    sbp = 0; dbp = 0;
                 }
+                SBP = sbp;
+                DBP = dbp;
+                // With no stored markers, opening the file runs analysis with reset.
+                if ((SBP == 0) && (DBP == 0)) isAnalyzisNeeds = true;
             }
-            // A marker pair at exactly 10 s and 20 s is discarded, so the file is treated as
-            // unanalysed.
-            if ((sbp == 10) && (dbp == 20))
+            finally
             {
-                sbp = 0; dbp = 0;
+                EdfFile.Close();
+                EdfFile = null;
             }
-            SBP = sbp;
-            DBP = dbp;
-            // With no stored markers, opening the file runs analysis with reset.
-            if ((SBP == 0) && (DBP == 0)) isAnalyzisNeeds = true;
-
-            EdfFile.Close();
-            EdfFile = null;
 
             _nibpSamplesCount = datalen;
         }

@@ -70,7 +70,7 @@ namespace NibpSystole
             en.Add("Манометр (кПа)", "Manometer (kPa)");
             en.Add("Манометр", "Manometer");
             en.Add("Показания манометра (ожидаемые)", "Manometer values (expected)");
-            en.Add("Показания прибора (текущие)", "Manometer values (current)");
+            en.Add("Показания прибора (текущие)", "Device values (current)");
             en.Add("40 кПа (300 мм.рт.ст.)", "40 kPa (300 mmHg)");
             en.Add("Дата калибровки", "Calibration date");
             en.Add("Ошибка записи калибровки.", "Error while recording calibration");

@@ -114,7 +114,11 @@ namespace RenveLix
                                     result = 1;
                                 }
                             }
-                            //так как sz неверный все пакет неверный
+                            else
+                            {
+                                // The frame has not all arrived yet: -1 keeps it in the buffer.
+                                result = -1;
+                            }
 
                         }
                         //несовпадение префикса 
@@ -188,7 +192,7 @@ namespace RenveLix
                 //внутренная процедура 
                 int pktRes = trPackets.IsPktRecv(ref RxBuffer, RxCount, out cmd, out data); 
 
-                if (pktRes != 0)
+                if (pktRes > 0)
                 {
                     //можем разбирать и дальше
                     if (cmd == WaitCommand)
@@ -231,6 +235,11 @@ namespace RenveLix
                     int cnt = TrPackets.PktSizeMin + data.Length;
                     Array.Copy(RxBuffer, cnt, RxBuffer, 0, RxCount - cnt);
                     RxCount -= cnt;
+                }
+                else if (pktRes < 0)
+                {
+                    // The rest of the frame comes with the next read.
+                    break;
                 }
                 else
                 {
@@ -381,6 +390,7 @@ namespace RenveLix
 
                 // DataReceived is raised as soon as any byte is available.
                 serialPort.ReceivedBytesThreshold = 1;
+                serialPort.DataReceived -= new SerialDataReceivedEventHandler(SerialPortOnDataReceived);
                 serialPort.DataReceived += new SerialDataReceivedEventHandler(SerialPortOnDataReceived);
                 
                 serialPort.Open();

@@ -17,7 +17,7 @@ typedef struct { int Samples_Datarecord; } t_EdfParam;
 #pragma pack(pop)
 
 #define FILES_MAX 64
-#define PARAMS_MAX 512
+#define PARAMS_MAX 1024 /* the caller's array: EdfLibDll.EDFLIB_MAXSIGNALS */
 
 /* One data record being gathered for a file open for writing, or the record size of one open for reading. */
 typedef struct { int signals; int samples; int signal; int filled; int *record; } t_EdfFile;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using RenveLix;
 using Xunit;
 
@@ -56,6 +57,15 @@ namespace NibpSystole.Tests
                     Assert.Equal(raw[i * 4 + ch] * device.Resolutions[ch], received[ch, i], 9);
                 }
             }
+            Assert.Equal(120, received[0, 0], 9);
+
+            // The same frame split over two reads.
+            received = null;
+            byte[] frame;
+            new TrPackets().PktFormat(out frame, TrPackets.CmdData, payload);
+            device.ReceiveBytes(frame.Take(10).ToArray());
+            Assert.Null(received);
+            device.ReceiveBytes(frame.Skip(10).ToArray());
             Assert.Equal(120, received[0, 0], 9);
         }
 

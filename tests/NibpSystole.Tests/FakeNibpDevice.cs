@@ -30,8 +30,13 @@ namespace NibpSystole.Tests
         public void Receive(byte cmd, byte[] payload)
         {
             byte[] frame;
-            int count = new TrPackets().PktFormat(out frame, cmd, payload);
-            OnRecvBytes(frame, count);
+            new TrPackets().PktFormat(out frame, cmd, payload);
+            ReceiveBytes(frame);
+        }
+
+        public void ReceiveBytes(byte[] bytes)
+        {
+            OnRecvBytes(bytes, bytes.Length);
         }
     }
 }

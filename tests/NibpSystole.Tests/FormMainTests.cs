@@ -38,12 +38,13 @@ namespace NibpSystole.Tests
         }
 
         /// <summary>
-        /// 50 s at 1000 Hz: the cuff pressure rises to 250 mmHg in 8 s, then falls by 5 mmHg a
-        /// second; the 6 Hz pulse wave is absent above 130, grows down to 90 and is full below.
+        /// 50 s (or seconds) at 1000 Hz: the cuff pressure rises to 250 mmHg in 8 s, then falls by
+        /// 5 mmHg a second; the 6 Hz pulse wave is absent above 130, grows down to 90 and is full
+        /// below.
         /// </summary>
-        private string MakeRecording(string name)
+        private string MakeRecording(string name, int seconds = 50)
         {
-            const int count = 50000;
+            int count = seconds * 1000;
             double[] samples = new double[count * 2];
             for (int i = 0; i < count; i++)
             {
@@ -142,6 +143,31 @@ namespace NibpSystole.Tests
         }
 
         [Fact]
+        public void LongerRecordingOpensItsFirstMinute()
+        {
+            Start(MakeRecording("long.edf", 70));
+
+            Assert.Equal(60000, ((LineSeries)Field<PlotView>("_oxyPlotPressure").Model.Series[0]).Points.Count);
+            Assert.True(Field<double>("SBP") > 0);
+        }
+
+        [Fact]
+        public void OpenReadGivesTheParametersOfEverySignal()
+        {
+            string file = Path.Combine(_dir, "signals.edf");
+            var edf = new NibpEdf();
+            Assert.True(edf.OpenWrite(file, 10F, 600, Enumerable.Repeat(0.001, 600).ToArray()));
+            Assert.True(edf.WriteDouble(new double[6000], 6000));
+            Assert.True(edf.Close());
+
+            var read = new NibpEdf();
+            Assert.True(read.OpenRead(file));
+            Assert.Equal(600, read._edfFile.Header.SignalsCount);
+            Assert.Equal(10, read._edfFile.SignalParams[599].Samples_Datarecord);
+            Assert.True(read.Close());
+        }
+
+        [Fact]
         public void DraggedMarkerShowsItsPressureAndIsRecorded()
         {
             Start(MakeRecording("recording.edf"));
@@ -210,15 +236,24 @@ namespace NibpSystole.Tests
             Buffer.BlockCopy(raw, 0, payload, 0, payload.Length);
             device.Receive(TrPackets.CmdData, payload);
             device.Receive(TrPackets.CmdData, payload);
+            // The pulse DC level reads zero: the pulse is kept as it is, as the plot keeps it.
+            for (int i = 0; i < 25; i++) raw[i * 4 + 2] = 0;
+            Buffer.BlockCopy(raw, 0, payload, 0, payload.Length);
+            device.Receive(TrPackets.CmdData, payload);
             Application.DoEvents();
 
-            Assert.Equal(50, Field<int>("_nibpSamplesCount"));
+            Assert.Equal(75, Field<int>("_nibpSamplesCount"));
             var pressure = (LineSeries)Field<PlotView>("_oxyPlotPressure").Model.Series[0];
             var pulse = (LineSeries)Field<PlotView>("_oxyPlotPulse").Model.Series[0];
-            Assert.Equal(50, pressure.Points.Count);
-            Assert.Equal(50, pulse.Points.Count);
+            Assert.Equal(75, pressure.Points.Count);
+            Assert.Equal(75, pulse.Points.Count);
+            double[,] recorded = Field<double[,]>("_nibpPressureAndPulse");
+            for (int i = 50; i < 75; i++)
+            {
+                Assert.Equal(pulse.Points[i].Y, recorded[1, i]);
+            }
             Assert.Equal(0.049, pressure.Points[49].X, 6);
-            Assert.Equal(device.PressureNotCalib, pressure.Points[49].Y, 6);
+            Assert.Equal(device.PressureNotCalib, pressure.Points[74].Y, 6);
             // A 100 mmHg step passes the low-pass filter: it starts near zero.
             Assert.InRange(pressure.Points[0].Y, -1, 10);
         }

@@ -22,6 +22,7 @@ namespace BellaRio.Edf
         }
         ~nrDllAdapter()
         {
+            if (Handle != IntPtr.Zero) NativeMethods.FreeLibrary(Handle);
         }
         /// <summary>
         /// Returns null when the export is not found. Every EdfLibDll wrapper then skips its call
@@ -195,9 +196,9 @@ namespace BellaRio.Edf
         {
             int rslt = 0;
             // The native open writes the channel parameters into this array through a pointer to
-            // element 0, so the array must stay allocated and pinned for the call. It holds 512
-            // entries.
-            SignalParam = new edf_param_struct[512]; SignalParam.Initialize();
+            // element 0, so the array must stay allocated and pinned for the call. It holds
+            // EDFLIB_MAXSIGNALS entries, as many signals as the library allows.
+            SignalParam = new edf_param_struct[EDFLIB_MAXSIGNALS]; SignalParam.Initialize();
             if (nrEdfOpenRead != null)
             {
                 // The file name is passed to the native side as code page 1251 bytes, not UTF-16.

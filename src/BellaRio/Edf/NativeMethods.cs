@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 namespace BellaRio.Edf
 {
     /// <summary>
-    /// The kernel32 calls nrDllAdapter makes to load the EDF library by its bitness.
+    /// The kernel32 calls nrDllAdapter makes to load the EDF library by its bitness and to free it.
     /// </summary>
     internal static class NativeMethods
     {
@@ -18,5 +18,8 @@ namespace BellaRio.Edf
 
         [DllImport("kernel32.dll", CharSet = CharSet.Ansi, ExactSpelling = true, SetLastError = true)]
         public static extern IntPtr GetProcAddress(IntPtr hModule, string procName);
+
+        [DllImport("kernel32.dll", SetLastError = true)]
+        public static extern bool FreeLibrary(IntPtr hModule);
     }
 }

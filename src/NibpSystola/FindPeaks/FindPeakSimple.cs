@@ -62,8 +62,7 @@ namespace NibpSystola.FindPeaks
 
             for (int i = 0; i < _R_Ampl.Count; i++)
             {
-                // An index out of range, either in pressure or at _R_Ampl[j] when j = i + 1 hits
-                // the end of the list, drops only that beat.
+                // An index out of range in pressure drops only that beat.
                 try
                 {
                     double dbp = pressure[(int)(_R_Ampl[i].X * _samplesRate)];
@@ -74,9 +73,9 @@ namespace NibpSystola.FindPeaks
                             double left_s = 0;
                             double right_s = 0;
 
-                            // Walks back from the beat after i and sums amplitude rises until
-                            // pressure climbs more than pressure_step above this beat's pressure.
-                            for (int j = i + 1; j > 0; j--)
+                            // Walks back from beat i and sums amplitude rises until pressure
+                            // climbs more than pressure_step above this beat's pressure.
+                            for (int j = i; j > 0; j--)
                             {
                                 int curr_pos = (int)(_R_Ampl[j].X * _samplesRate);
                                 if (pressure[curr_pos] > (dbp + pressure_step))
@@ -91,9 +90,9 @@ namespace NibpSystola.FindPeaks
                             }
                             
                             
-                            // Walks forward from the beat before i until pressure falls more than
+                            // Walks forward from beat i until pressure falls more than
                             // pressure_step below this beat's pressure.
-                            for (int j = i - 1; j < _R_Ampl.Count - 1; j++)
+                            for (int j = i; j < _R_Ampl.Count - 1; j++)
                             {
                                 int curr_pos = (int)(_R_Ampl[j].X * _samplesRate);
                                 if (pressure[curr_pos] < (dbp - pressure_step))
@@ -358,7 +357,8 @@ namespace NibpSystola.FindPeaks
             double maxRR = 1.0 / (minBpm / 60);
             double minRR = 1.0 / (maxBpm / 60);
 
-            for (int i = 0; i < positive.Count; i++)
+            // A single peak left has no neighbour to measure against and stays.
+            for (int i = 0; (i < positive.Count) && (positive.Count >= 2); i++)
             {
                 double rrLeft = minRR;
                 double rrRight = minRR;

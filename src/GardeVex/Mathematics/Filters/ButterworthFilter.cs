@@ -4,7 +4,7 @@ namespace GardeVex.Mathematics.Filters
 {
     /// <summary>
     /// Cascades up to two Butterworth IIR filters. Band-pass is a high-pass at low followed by a
-    /// low-pass at high.
+    /// low-pass at high; band-stop sums a low-pass at low and a high-pass at high.
     /// </summary>
     public class ButterworthFilter : Filter
     {
@@ -45,8 +45,8 @@ namespace GardeVex.Mathematics.Filters
                     _iirFilterHigh = new IIRFilter(ref sos, gain);
                     break;
                 case FilterTypeEnum.BandStop:
-                    // Band-stop is built as a low-pass at low followed by a high-pass at high in
-                    // series, not summed in parallel.
+                    // Band-stop is built as a low-pass at low and a high-pass at high, summed in
+                    // parallel by Process.
                     ButterworthCalc.Butter(out sos, out gain, FilterTypeEnum.LowPass, order, low, low, sampleRate);
                     _iirFilterLow = new IIRFilter(ref sos, gain);
                     ButterworthCalc.Butter(out sos, out gain, FilterTypeEnum.HighPass, order, high, high, sampleRate);
@@ -88,9 +88,14 @@ namespace GardeVex.Mathematics.Filters
 
         /// <summary>
         /// The low field always runs first. For band-pass that field holds the high-pass stage.
+        /// For band-stop both stages take the same sample and their outputs are added.
         /// </summary>
         public override double Process(double sample)
         {
+            if (FilterType == FilterTypeEnum.BandStop)
+            {
+                return _iirFilterLow.Process(sample) + _iirFilterHigh.Process(sample);
+            }
             if (_iirFilterLow != null)
             {
                 sample = _iirFilterLow.Process(sample);

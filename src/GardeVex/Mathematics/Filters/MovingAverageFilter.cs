@@ -27,9 +27,8 @@ namespace GardeVex.Mathematics.Filters
             }
 
             // Window length is the sample rate divided by 2*pi*frequency, rounded. For example,
-            // 100 Hz and 1 Hz give 16. Very high cutoffs can yield 0, which makes the window
-            // empty.
-            var wlen = (int) (sampleRate/(2*Math.PI*frequency) + 0.5);
+            // 100 Hz and 1 Hz give 16. Very high cutoffs get the shortest window, one sample.
+            var wlen = Math.Max(1, (int) (sampleRate/(2*Math.PI*frequency) + 0.5));
             InitAsDouble(wlen);
         }
 

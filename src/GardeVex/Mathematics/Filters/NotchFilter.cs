@@ -4,10 +4,7 @@ namespace GardeVex.Mathematics.Filters
     {
         private readonly IIRFilter _iirFilter;
 
-        /// <summary>
-        /// FilterType is always reported as BandStop, even when filterType is BandPass.
-        /// </summary>
-        public NotchFilter(FilterTypeEnum filterType, double sampleRate, double frequency, double bandwidth = 1) : base(FilterTypeEnum.BandStop, ImpulseResponseEnum.Infinite, "NotchFilter")
+        public NotchFilter(FilterTypeEnum filterType, double sampleRate, double frequency, double bandwidth = 1) : base(filterType, ImpulseResponseEnum.Infinite, "NotchFilter")
         {
             double[] enumerator;
             double[] denominator;
