@@ -264,9 +264,8 @@ namespace GardeVex.Mathematics.Filters
             }
 
             // apply the gain and pack the coefs by section
-            var nsections = (short) n_sections;
-            var tdcof = new FilterSection[nsections];
-            for (i = 0; i < nsections; ++i)
+            var tdcof = new FilterSection[n_sections];
+            for (i = 0; i < n_sections; ++i)
             {
                 tdcof[i] = new FilterSection();
             }

@@ -118,9 +118,9 @@ namespace GardeVex.Mathematics.Filters
         {
             // Each single-sample call allocates a one-element array and goes through the buffer
             // path.
-            var _samples = new [] { sample };
-            Process(ref _samples, ref _samples, 1);
-            return _samples[0];
+            var samples = new [] { sample };
+            Process(ref samples, ref samples, 1);
+            return samples[0];
         }
     }
 }

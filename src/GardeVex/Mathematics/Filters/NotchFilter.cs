@@ -6,11 +6,11 @@ namespace GardeVex.Mathematics.Filters
 
         public NotchFilter(FilterTypeEnum filterType, double sampleRate, double frequency, double bandwidth = 1) : base(filterType, ImpulseResponseEnum.Infinite, "NotchFilter")
         {
-            double[] enumerator;
+            double[] numerator;
             double[] denominator;
-            NotchCalculation.Calculate(out enumerator, out denominator, filterType, sampleRate, frequency, bandwidth);
+            NotchCalculation.Calculate(out numerator, out denominator, filterType, sampleRate, frequency, bandwidth);
             // The coefficient arrays are normalised in place by IIRFilter and then held by it.
-            _iirFilter = new IIRFilter(ref enumerator, ref denominator);
+            _iirFilter = new IIRFilter(ref numerator, ref denominator);
         }
 
         public override void Reset()
@@ -20,8 +20,7 @@ namespace GardeVex.Mathematics.Filters
 
         public override double Process(double sample)
         {
-            sample = _iirFilter.Process(sample);
-            return sample;
+            return _iirFilter.Process(sample);
         }
     }
 }
