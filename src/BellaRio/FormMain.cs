@@ -998,7 +998,7 @@ namespace BellaRio
             }
             AddRRLineSeries(_oxyPlotPulse.Model, pfa._R_Ampl, OxyColors.DarkRed);
             int[] rr = pfa.GetRR(r_min, out double[] drr);
-            int index_sbp = pfa.FindSPB(rr);
+            int index_sbp = pfa.FindSBP(rr);
             if ((index_sbp >= 0) && (index_sbp < rr.Length))
             {
                 if (IsResetManual == true)

@@ -29,8 +29,7 @@ namespace NibpSystola
             AxisPosition position, OxyColor color, double majorStep = 0.0)
         {
             // Pan and zoom are off, so the range changes only from code.
-            LinearAxis X = new LinearAxis {IsPanEnabled = false, IsZoomEnabled = false};
-            LinearAxis axis = X;
+            LinearAxis axis = new LinearAxis {IsPanEnabled = false, IsZoomEnabled = false};
             // A majorStep of zero or less keeps OxyPlot's automatic step.
             if (majorStep > double.Epsilon)
             {
@@ -63,7 +62,6 @@ namespace NibpSystola
         public static LineSeries AddLineSeries(PlotModel pm, string title, OxyColor color)
         {
             LineSeries series = new LineSeries();
-            bool item = true;
             series.Color = color;
             series.StrokeThickness = 2.0;
             series.MarkerType = MarkerType.None;
@@ -77,7 +75,7 @@ namespace NibpSystola
         public static AreaSeries AddAreaSeries(PlotModel pm)
         {
             // The DataField names take effect only when the series is bound through ItemsSource.
-            AreaSeries X = new AreaSeries
+            AreaSeries series = new AreaSeries
             {
                 Fill = OxyColors.LightBlue,
                 DataFieldX = "Time",
@@ -88,7 +86,6 @@ namespace NibpSystola
                 StrokeThickness = 0.0,
                 MarkerFill = OxyColors.Transparent
             };
-            AreaSeries series = X;
             pm.Series.Add(series);
 
             return series;
@@ -102,8 +99,7 @@ namespace NibpSystola
 
         public static void AddPointAnnotation(PlotModel pm, double x, double y, OxyColor color)
         {
-            ElementCollection<Annotation> annotations = pm.Annotations;
-            PointAnnotation X = new PointAnnotation
+            pm.Annotations.Add(new PointAnnotation
             {
                 X = x,
                 Y = y,
@@ -111,8 +107,7 @@ namespace NibpSystola
                 Fill = color,
                 Size = 2.0,
                 Text = ""
-            };
-            annotations.Add(X);
+            });
         }
         /// <summary>
         /// pm must be a NibpOxyPlotModel, because the mouse handlers cast to it. Vertical lines
@@ -160,7 +155,6 @@ namespace NibpSystola
                 switch (la.Type)
                 {
                     case LineAnnotationType.Vertical:
-                        double pixX = e.Position.X;
                         double xval = la.InverseTransform(e.Position).X;
                         // A vertical line is not moved below x = 4; such moves are ignored.
                         // Horizontal lines move freely.
@@ -215,7 +209,7 @@ namespace NibpSystola
 
         public static PlotView NewPlotView(string Title)
         {
-            PlotView X = new PlotView
+            PlotView plotView = new PlotView
             {
                 Name = Title,
                 Dock = System.Windows.Forms.DockStyle.Fill,
@@ -226,10 +220,8 @@ namespace NibpSystola
             };
            
             // The model has to be a NibpOxyPlotModel for the marker line helpers to work.
-            NibpOxyPlotModel npm = new NibpOxyPlotModel();
-           
-            X.Model = npm;
-            return X;
+            plotView.Model = new NibpOxyPlotModel();
+            return plotView;
         }
 
 

@@ -51,10 +51,9 @@ namespace NibpSystola.FindPeaks
             _R_Ampl_diff.Clear();
             int sbp_pos = (int)(sbp_time * _samplesRate);
             double sbp = pressure[sbp_pos];
-            // dbp_low is the upper pressure bound and dbp_high the lower one. With sbp 120 the
-            // window is 70 to 105.
-            double dbp_low = sbp - 15;
-            double dbp_high = sbp - 50;
+            // With sbp 120 the window is 70 to 105.
+            double dbp_max = sbp - 15;
+            double dbp_min = sbp - 50;
             double pressure_step = 10;
 
             double dbp_time = 0;
@@ -66,7 +65,7 @@ namespace NibpSystola.FindPeaks
                 try
                 {
                     double dbp = pressure[(int)(_R_Ampl[i].X * _samplesRate)];
-                    if ((dbp <= dbp_low) && (dbp >= (dbp_high)))
+                    if ((dbp <= dbp_max) && (dbp >= (dbp_min)))
                     {
                         if (_R_Ampl[i].X > sbp_time)
                         {
@@ -250,10 +249,10 @@ namespace NibpSystola.FindPeaks
         /// the next 3000, it picks the one with the smallest ratio of beats in the preceding 3000
         /// to beats in the following 3000. Returns index 0 if none qualifies.
         /// </summary>
-        public int FindSPB(int[] rr_pos)
+        public int FindSBP(int[] rr_pos)
         {
             int res = 0;
-            double min_spb = 1;
+            double min_sbp = 1;
 
             int t_ms = 3000;
 
@@ -283,11 +282,11 @@ namespace NibpSystola.FindPeaks
                     if (right > 9)
                     {
 
-                        double curr_spb = (double)left / (double)right;
-                        if (curr_spb <= min_spb)
+                        double curr_sbp = (double)left / right;
+                        if (curr_sbp <= min_sbp)
                         {
                             res = i;
-                            min_spb = curr_spb;
+                            min_sbp = curr_sbp;
                         }
                     }
                 }

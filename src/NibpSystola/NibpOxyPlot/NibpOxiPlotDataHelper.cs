@@ -36,8 +36,8 @@ namespace NibpSystola.NibpOxyPlot
             const double rate = SamplesRate;
             int pointsCnt = (int)(rate * 60 * 1);
             const double ChamberMaxPressure = 200;
-            const double AverPessure = 120;
-            const double SysPressure = 80;
+            const double SysPressure = 120;
+            const double DiaPressure = 80;
             const double PulseFrequency = 300;
             const double AmplitudeMax = 0.1;
 
@@ -59,13 +59,13 @@ namespace NibpSystola.NibpOxyPlot
                 // A 5 Hz sine (300/60) of amplitude 0.1. It is zero above 120 and fades linearly
                 // from 80 to 120, so it is half at 100. Noise adds up to ±0.0025.
                 double puls = AmplitudeMax*Math.Sin(2*Math.PI*(PulseFrequency/60) * (i/rate));
-                if (pessure > AverPessure)
+                if (pessure > SysPressure)
                 {
                    puls = 0;
                 }
-                else if(pessure > SysPressure)
+                else if(pessure > DiaPressure)
                 {
-                    puls *= 1.0 - (pessure - SysPressure) / (AverPessure - SysPressure);
+                    puls *= 1.0 - (pessure - DiaPressure) / (SysPressure - DiaPressure);
                 }
                 puls += (r.NextDouble()-0.5)*0.005;
 
