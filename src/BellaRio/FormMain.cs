@@ -158,10 +158,10 @@ namespace BellaRio
             _oxyPlotPulse.Model.Axes.Add(NibpOxiPlotHelper.newLinearAxis(str_FPG, str_V, -0.225, 0.45, AxisPosition.Left, OxyColors.Black, 0.1));
             _oxyPlotPulse.Model.Axes.Add(NibpOxiPlotHelper.newLinearAxis(str_Pulse, str_bpm, 0, 999, AxisPosition.Right, OxyColors.Undefined, 100));
             NibpOxiPlotHelper.AddLineSeries(_oxyPlotPulse.Model, str_FPG, _line_colors_pulse[0]);
-            var seriesPulseBMP = NibpOxiPlotHelper.AddLineSeries(_oxyPlotPulse.Model, str_Pulse, _line_colors_pulse[1]);
+            var seriesPulseBPM = NibpOxiPlotHelper.AddLineSeries(_oxyPlotPulse.Model, str_Pulse, _line_colors_pulse[1]);
             // Must match the key of the right-hand axis built from the same str_Pulse string.
             // RunAnalysisAuto also finds this series by that title.
-            seriesPulseBMP.YAxisKey = str_Pulse;
+            seriesPulseBPM.YAxisKey = str_Pulse;
             splitContainer1.Panel2.Controls.Add(_oxyPlotPulse);
 
             (_oxyPlotPulse.Model as NibpOxyPlotModel).AnnotationEvent += (Annotation s) =>
@@ -171,7 +171,7 @@ namespace BellaRio
                     int value_type = 0;
                     int pressure_value = 0;
                     var lineAnn = s as LineAnnotation;
-                    double annX = (s as LineAnnotation).X;
+                    double annX = lineAnn.X;
                     // An annotation X in seconds maps to a sample index at 1000 Hz. Example: 12.5
                     // s gives index 12500. The pressure series holds one point per sample from 0,
                     // so the index addresses the same moment. Index 0 and out-of-range indexes
@@ -208,7 +208,7 @@ namespace BellaRio
                             strText = String.Format("{0} "+str_bpm, (int) (Math.Round(BPM)));
                         }
                     }
-                    (s as LineAnnotation).Text = strText;
+                    lineAnn.Text = strText;
                 }
             };
         }
@@ -294,7 +294,7 @@ namespace BellaRio
 
             // The last filtered pressure sample of the block becomes the current reading that
             // MeasureAutoStop tests.
-            nibpDevice.PressureNotCalib = adc[0, adc.GetLength(1) - 1];
+            nibpDevice.PressureNotCalib = adc[CH_MPX, adc.GetLength(1) - 1];
 
             _nibpPressureValue = nibpDevice.CalibValue(nibpDevice.PressureNotCalib);
 
@@ -361,7 +361,7 @@ namespace BellaRio
                     }
                     // X is in seconds and continues from _nibpSamplesCount, so consecutive blocks
                     // join without a gap.
-                    plot.Points.Add(new DataPoint((double)(_nibpSamplesCount + i) / NibpSamplesRate, v));
+                    plot.Points.Add(new DataPoint((_nibpSamplesCount + i) / NibpSamplesRate, v));
                 }
 
             }
@@ -423,7 +423,7 @@ namespace BellaRio
             nibpDevice.Close();
             timer1sec.Enabled = false; timerPlot.Enabled = false;
 
-            hScrollBarOxyPlotMain.Minimum = (int)0;
+            hScrollBarOxyPlotMain.Minimum = 0;
             // The range is the whole seconds by which the axis end exceeds the 60 s window. The
             // value starts at the right end.
             hScrollBarOxyPlotMain.Maximum = (int)(_oxyPlotPressure.Model.DefaultXAxis.Maximum - _viewSec);
@@ -492,9 +492,7 @@ namespace BellaRio
             double[] res = nibpDevice.Resolutions;
             NibpEdf wf = new NibpEdf();
 
-            // 1000 must stay equal to NibpSamplesRate, or annotation times and sample indexes
-            // disagree on reopen.
-            wf.OpenWrite(file_name, 1000F, (uint)channelsCount, res);
+            wf.OpenWrite(file_name, (float)NibpSamplesRate, (uint)channelsCount, res);
             wf.WriteDouble(buff, (uint)(channelsCount * channelSamples));
             // SBP and DBP are times in seconds, not pressures. Zero means none, so a marker at
             // exactly 0 s is not saved.
@@ -597,7 +595,7 @@ namespace BellaRio
                 double min0 = 0;
                 for (int i = s * 1000; i < (s + 1) * 1000; i++)
                 {
-                    double v = _nibpPressureAndPulse[1, i];
+                    double v = _nibpPressureAndPulse[CH_AC, i];
                     if (v > max0) max0 = v;
                     if (v < min0) min0 = v;
                 }
@@ -748,8 +746,8 @@ namespace BellaRio
             NibpOxiPlotHelper.ClearLineSeries(_oxyPlotPulse.Model);
 
             NibpOxiPlotHelper.ClearAnnotation(_oxyPlotPulse.Model);
-            NibpOxiPlotDataHelper.DataToSeries(_oxyPlotPressure.Model.Series[0] as DataPointSeries, _nibpPressureAndPulse, 0, _nibpSamplesCount);
-            NibpOxiPlotDataHelper.DataToSeries(_oxyPlotPulse.Model.Series[0] as DataPointSeries, _nibpPressureAndPulse, 1, _nibpSamplesCount);
+            NibpOxiPlotDataHelper.DataToSeries(_oxyPlotPressure.Model.Series[0] as DataPointSeries, _nibpPressureAndPulse, CH_MPX, _nibpSamplesCount);
+            NibpOxiPlotDataHelper.DataToSeries(_oxyPlotPulse.Model.Series[0] as DataPointSeries, _nibpPressureAndPulse, CH_AC, _nibpSamplesCount);
 
 
             if (SBP != 0)
@@ -795,7 +793,7 @@ namespace BellaRio
             // nothing fits, index 0 (300) stays.
             for (int i = 0; i < _nibpSamplesCount; i++)
             {
-                max = Math.Max(max, _nibpPressureAndPulse[0, i]);
+                max = Math.Max(max, _nibpPressureAndPulse[CH_MPX, i]);
             }
             int selIndex = 0;
             for (int i = _nibpPressureLimits.Length - 1; i >= 0; i--)
@@ -967,12 +965,12 @@ namespace BellaRio
             NibpOxiPlotHelper.ClearAnnotation(_oxyPlotPulse.Model);
             int samples = _nibpSamplesCount;
             double[] bufPulse = new double[samples];
-            for (int i = 0; i < samples; i++) { bufPulse[i] = _nibpPressureAndPulse[1, i]; }
+            for (int i = 0; i < samples; i++) { bufPulse[i] = _nibpPressureAndPulse[CH_AC, i]; }
             double[] buffPressure = new double[samples];
-            for (int i = 0; i < samples; i++) { buffPressure[i] = _nibpPressureAndPulse[0, i]; }
+            for (int i = 0; i < samples; i++) { buffPressure[i] = _nibpPressureAndPulse[CH_MPX, i]; }
 
             NibpSystola.FindPeaks.FindPeakSimple pfa = new NibpSystola.FindPeaks.FindPeakSimple(NibpSamplesRate, 0.01, 0.05);
-            int[] peaks = pfa.Find(out int[] r_min, out int[] r_max, bufPulse, 0, -1); 
+            int[] peaks = pfa.Find(out int[] posPeaks, out int[] negPeaks, bufPulse, 0, -1); 
             try
             {
                 // First throws if no series has this title. The catch lets analysis continue
@@ -997,7 +995,7 @@ namespace BellaRio
                 a.FontSize = _oxyPlotPulse.Model.DefaultFontSize;
             }
             AddRRLineSeries(_oxyPlotPulse.Model, pfa._R_Ampl, OxyColors.DarkRed);
-            int[] rr = pfa.GetRR(r_min, out double[] drr);
+            int[] rr = pfa.GetRR(posPeaks, out double[] drr);
             int index_sbp = pfa.FindSBP(rr);
             if ((index_sbp >= 0) && (index_sbp < rr.Length))
             {
@@ -1112,7 +1110,7 @@ namespace BellaRio
             if (_oxyPlotPressure == null) return;
             int index = comboBoxTimeScale.SelectedIndex;
             if (index == -1) return;
-            double value = 1.0 * _nibpTimeScales[index];
+            double value = _nibpTimeScales[index];
 
             NibpOxiPlotHelper.AxisXview(_oxyPlotPressure.Model, value);
             
