@@ -61,7 +61,7 @@ namespace RenveLix
                     // accepts only this same value.
                     ushort crc = 0xCCCC;
                     writer.Write(crc); //crc 
-                    dst = ms.ToArray().Clone() as byte[];
+                    dst = ms.ToArray();
                     result = (int)ms.Length;
                     
                     writer.Close();
@@ -92,9 +92,9 @@ namespace RenveLix
                             cmd = reader.ReadByte(); //cmd 1
                             byte sz = reader.ReadByte(); //sz1
 
-                            // 6 + sz is the full frame length; for example, sz 16 needs at least
-                            // 22 bytes.
-                            if (6 + sz <= count)
+                            // PktSizeMin + sz is the full frame length; for example, sz 16 needs
+                            // at least 22 bytes.
+                            if (PktSizeMin + sz <= count)
                             {
                                 //данные есть
                                 if (sz > 0)

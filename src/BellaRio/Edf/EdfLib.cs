@@ -120,7 +120,7 @@ namespace BellaRio.Edf
 
             for (uint i = 0; i < count; i++)
             {
-                buffer[i] = (int)(data[i]);
+                buffer[i] = data[i];
             }
             rslt = _edfDll.EdfWriteData(_edfFileHandle, buffer, count) == 0;
             return rslt;
